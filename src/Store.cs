@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using VoxelBusters.NativePlugins;
 using VoxelBusters.Utility;
-using VoxelBusters.DebugPRO;
-using VoxelBusters.AssetStoreProductUtility;
 
 public class Store : MonoBehaviour
 {

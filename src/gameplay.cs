@@ -442,8 +442,12 @@ public class gameplay : MonoBehaviour {
 			{
 				case 3:		
 				case 4:
-					GameObject.Find("GUI/btnLeft").SetActive(false);
-					GameObject.Find("GUI/btnRight").SetActive(false);
+					trBtnLeft.gameObject.SetActive(false);
+					trBtnRight.gameObject.SetActive(false);
+				break;
+				default:
+					trBtnLeft.gameObject.SetActive(true);
+					trBtnRight.gameObject.SetActive(true);
 				break;
 			};
 		if(camGUI.aspect>=1.5f && camGUI.aspect<1.7f)

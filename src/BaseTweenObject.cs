@@ -1,0 +1,14 @@
+using System;
+
+public enum TweenType
+{
+	TweenPosition,
+	TweenRotation,
+	TweenAlpha
+}
+
+[Serializable]
+public class BaseTweenObject
+{
+	public TweenType tweenType;
+}
