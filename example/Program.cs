@@ -109,17 +109,21 @@ public class Player
 		}
 	}
 
-	// The screen as text: each visible object with its material and text, then the moving bodies.
+	// The screen as text: each visible object with its material and text, then the moving bodies and the camera.
 	public string Show()
 	{
 		StringBuilder screen = new StringBuilder("scene " + Engine.sceneName + "\n");
 		foreach (GameObject obj in Engine.objects)
 			if (obj.transform.parent == null)
 				Show(obj.transform, 1, screen);
+		bool moving = false;
 		foreach (GameObject obj in Engine.objects)
 			if (obj.activeInHierarchy && obj.GetComponent<Rigidbody>() != null)
+			{
 				screen.Append("body " + obj.name + " " + obj.transform.position + "\n");
-		if (Camera.main)
+				moving = true;
+			}
+		if (moving)
 			screen.Append("camera " + Camera.main.name + " " + Camera.main.transform.position + "\n");
 		screen.Append("volume " + AudioListener.volume + (RenderSettings.skybox ? ", skybox " + RenderSettings.skybox.name : "") + "\n");
 		return screen.ToString();
