@@ -46,12 +46,7 @@ public static class Scenes
 	{
 		List<ObserverCollider> buttons = new List<ObserverCollider>();
 		GameObject camera = MakeCamera("Main Camera", "MainCamera");
-		Sound("sndButtonClick");
-		GameObject gui = Make("GUI");
-		TextMesh totalTyres = Text("totaltyres", gui, "0", 10, 8);
-		Button(buttons, "btnBack", gui, -12, 8);
-		Button(buttons, "btnPrev", gui, -11, 0);
-		Button(buttons, "btnNext", gui, 11, 0);
+		GameObject gui = SelectionGUI(buttons, out TextMesh totalTyres);
 		GameObject[] pages = new GameObject[CommonFunctions.totalLevelPages];
 		GameObject[] levels = new GameObject[CommonFunctions.totalLevels];
 		int perPage = (levels.Length + pages.Length - 1) / pages.Length;
@@ -82,12 +77,7 @@ public static class Scenes
 	{
 		List<ObserverCollider> buttons = new List<ObserverCollider>();
 		GameObject camera = MakeCamera("camGUI", "MainCamera");
-		Sound("sndButtonClick");
-		GameObject gui = Make("GUI");
-		TextMesh totalTyres = Text("totaltyres", gui, "0", 10, 8);
-		Button(buttons, "btnBack", gui, -12, 8);
-		Button(buttons, "btnPrev", gui, -11, 0);
-		Button(buttons, "btnNext", gui, 11, 0);
+		GameObject gui = SelectionGUI(buttons, out TextMesh totalTyres);
 		Button(buttons, "btnGO", gui, 0, -6);
 		GameObject[] cars = new GameObject[3];
 		for (int i = 0; i < cars.Length; i++)
@@ -238,6 +228,18 @@ public static class Scenes
 		Button(buttons, "btnUnlockDone", store.popupUnlock, 3, -4);
 		Button(buttons, "btnUnlockBack", store.popupUnlock, -3, -4);
 		store.allColliders = buttons.ToArray();
+	}
+
+	// The level and car selections' GUI: the tyres won, Back, Prev and Next.
+	static GameObject SelectionGUI(List<ObserverCollider> buttons, out TextMesh totalTyres)
+	{
+		Sound("sndButtonClick");
+		GameObject gui = Make("GUI");
+		totalTyres = Text("totaltyres", gui, "0", 10, 8);
+		Button(buttons, "btnBack", gui, -12, 8);
+		Button(buttons, "btnPrev", gui, -11, 0);
+		Button(buttons, "btnNext", gui, 11, 0);
+		return gui;
 	}
 
 	static GameObject ControlsPopup(List<ObserverCollider> buttons)
