@@ -37,7 +37,8 @@ public class GameplayTests : Play
 		Assert.NotEqual(turned.y, Find<Transform>("goldtyre").rotation.y);
 		Assert.True(Truck.position.z > 12, Truck.position.ToString());
 		Do("frames 1");
-		Assert.Equal(2, GameObject.Find("track0").transform.childCount - 2);
+		// The ground, the finish line and the two tyres left.
+		Assert.Equal(4, GameObject.Find("track0").transform.childCount);
 	}
 
 	[Fact]

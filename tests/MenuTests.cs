@@ -81,6 +81,7 @@ public class MenuTests : Play
 		Assert.Contains("totaltyres \"80\"", screen);
 		Assert.Contains("volume 0", screen);
 		Assert.Contains("btnLeft", screen);
+		Directory.Delete(folder, true);
 	}
 
 	static string Run(string folder, params string[] lines)
