@@ -40,18 +40,17 @@ public class Player
 				case "":
 					break;
 				case "click":
+				case "down":
+				case "up":
 					GameObject button = Button(words[1]);
 					if (button == null)
 						return "no button " + words[1] + " on the screen\n";
-					button.SendMessage("OnMouseDown");
-					button.SendMessage("OnMouseUp");
-					Frames(fewFrames);
-					break;
-				case "down":
-				case "up":
-					if (Button(words[1]) == null)
-						return "no button " + words[1] + " on the screen\n";
-					Button(words[1]).SendMessage(words[0] == "down" ? "OnMouseDown" : "OnMouseUp");
+					if (words[0] != "up")
+						button.SendMessage("OnMouseDown");
+					if (words[0] != "down")
+						button.SendMessage("OnMouseUp");
+					if (words[0] == "click")
+						Frames(fewFrames);
 					break;
 				case "key":
 					Input.keysUp.Add(Enum.Parse<KeyCode>(words[1]));

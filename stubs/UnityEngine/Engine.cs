@@ -20,7 +20,7 @@ namespace UnityEngine
 		// The old scene's objects go (OnDisable), the new one is built and woken (Awake, OnEnable).
 		public static void Load(string name)
 		{
-			foreach (MonoBehaviour behaviour in Behaviours(null))
+			foreach (MonoBehaviour behaviour in Active<MonoBehaviour>())
 				Send(behaviour, "OnDisable", null);
 			foreach (GameObject obj in objects)
 				obj.destroyed = true;
@@ -30,7 +30,7 @@ namespace UnityEngine
 			loading = true;
 			scenes[name]();
 			loading = false;
-			foreach (MonoBehaviour behaviour in Behaviours(null))
+			foreach (MonoBehaviour behaviour in Active<MonoBehaviour>())
 				Wake(behaviour);
 		}
 
@@ -38,7 +38,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
 			List<MonoBehaviour> starting;
-			while ((starting = Behaviours(null).FindAll(b => !b.started)).Count > 0)
+			while ((starting = Active<MonoBehaviour>().FindAll(b => !b.started)).Count > 0)
 				foreach (MonoBehaviour behaviour in starting)
 				{
 					behaviour.started = true;
@@ -84,19 +84,19 @@ namespace UnityEngine
 
 		static void Call(string method)
 		{
-			foreach (MonoBehaviour behaviour in Behaviours(null))
+			foreach (MonoBehaviour behaviour in Active<MonoBehaviour>())
 				if (behaviour.started && behaviour.enabled && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy)
 					Send(behaviour, method, null);
 		}
 
-		// The active scripts of the scene, or of the object and its children.
-		internal static List<MonoBehaviour> Behaviours(GameObject root)
+		// The components of the active objects in the scene, or in the object and its children.
+		internal static List<T> Active<T>(GameObject root = null)
 		{
-			List<MonoBehaviour> found = new List<MonoBehaviour>();
+			List<T> found = new List<T>();
 			IEnumerable<GameObject> all = root == null ? objects.ToArray() : root.transform.Subtree().Select(t => t.gameObject).ToArray();
 			foreach (GameObject obj in all)
 				if (obj.activeInHierarchy)
-					found.AddRange(obj.GetComponents<MonoBehaviour>());
+					found.AddRange(obj.GetComponents<T>());
 			return found;
 		}
 

@@ -45,11 +45,11 @@ namespace UnityEngine
 		{
 			if (active == value)
 				return;
-			List<MonoBehaviour> before = Engine.Behaviours(this);
+			List<MonoBehaviour> before = Engine.Active<MonoBehaviour>(this);
 			active = value;
 			if (Engine.loading)
 				return;
-			List<MonoBehaviour> after = Engine.Behaviours(this);
+			List<MonoBehaviour> after = Engine.Active<MonoBehaviour>(this);
 			foreach (MonoBehaviour behaviour in before)
 				if (!after.Contains(behaviour))
 					Engine.Send(behaviour, "OnDisable", null);

@@ -116,7 +116,7 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit { distance = float.PositiveInfinity };
 			Vector3 d = direction.normalized;
-			foreach (BoxCollider box in Active<BoxCollider>())
+			foreach (BoxCollider box in Engine.Active<BoxCollider>())
 			{
 				float entry = box.Entry(origin, d);
 				if (entry <= maxDistance && entry < hitInfo.distance)
@@ -127,9 +127,9 @@ namespace UnityEngine
 
 		internal static void Simulate(float dt)
 		{
-			List<BoxCollider> boxes = Active<BoxCollider>();
+			List<BoxCollider> boxes = Engine.Active<BoxCollider>();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-			foreach (Rigidbody body in Active<Rigidbody>())
+			foreach (Rigidbody body in Engine.Active<Rigidbody>())
 			{
 				body.Step(dt);
 				BoxCollider own = body.GetComponent<BoxCollider>();
@@ -153,15 +153,6 @@ namespace UnityEngine
 				}
 			}
 			touching = now;
-		}
-
-		static List<T> Active<T>()
-		{
-			List<T> found = new List<T>();
-			foreach (GameObject obj in Engine.objects)
-				if (obj.activeInHierarchy)
-					found.AddRange(obj.GetComponents<T>());
-			return found;
 		}
 	}
 }

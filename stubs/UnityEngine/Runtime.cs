@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime = 0.02f;
 	}
 
-	public enum KeyCode { Escape, Space, Return }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -28,9 +28,9 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float value) ? value : 0; }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
