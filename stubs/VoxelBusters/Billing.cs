@@ -74,20 +74,20 @@ namespace VoxelBusters.NativePlugins
 	}
 
 	// The game's products, one a line in BillingProducts.txt beside the program: identifier|name|price.
+	// Read once, as Unity loads the plug-in's settings once.
 	public class BillingSettings
 	{
-		public BillingProduct[] Products
+		public readonly BillingProduct[] Products = Read();
+
+		static BillingProduct[] Read()
 		{
-			get
+			List<BillingProduct> products = new List<BillingProduct>();
+			foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "BillingProducts.txt")))
 			{
-				List<BillingProduct> products = new List<BillingProduct>();
-				foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "BillingProducts.txt")))
-				{
-					string[] fields = line.Split('|');
-					products.Add(new BillingProduct { ProductIdentifier = fields[0], Name = fields[1], LocalizedPrice = fields[2] });
-				}
-				return products.ToArray();
+				string[] fields = line.Split('|');
+				products.Add(new BillingProduct { ProductIdentifier = fields[0], Name = fields[1], LocalizedPrice = fields[2] });
 			}
+			return products.ToArray();
 		}
 	}
 }
