@@ -21,7 +21,10 @@ public class SmoothFollow : MonoBehaviour
 		if (!target || gameplay.isPaused || gameplay.isGameStopped)
 			return;
  
-		float wantedRotationAngle = Quaternion.LookRotation(target.GetComponent<Rigidbody>().velocity).eulerAngles.y;
+		// A target that does not move across the ground has no heading of its own, so its facing is used.
+		Vector3 heading = target.GetComponent<Rigidbody>().velocity;
+		heading.y = 0;
+		float wantedRotationAngle = Quaternion.LookRotation(heading == Vector3.zero ? target.forward : heading).eulerAngles.y;
 		wantedRotationAngle+=Input.GetAxis("Horizontal") * turnFromInput;
 		float wantedHeight = target.position.y + height;
 		float currentRotationAngle = transform.eulerAngles.y;

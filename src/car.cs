@@ -38,7 +38,6 @@ public float steeringAngle;
 public static bool isLevelCleared;
 public static bool isGameOver = false;
 private AudioSource auTyreCollect;
-private string accInput;
 private float dirX;
 
 private gameplay objGamePlay;
@@ -127,10 +126,8 @@ if(PlayerPrefs.GetInt("GameControl")==1 || PlayerPrefs.GetInt("GameControl")==2)
 }
 else if(PlayerPrefs.GetInt("GameControl")==3 || PlayerPrefs.GetInt("GameControl")==4)
 {
-     accInput = Input.acceleration.ToString();
-     // This takes the x part of text such as "(0.3, -0.1, -0.9)". Tilt beyond ±0.5 keeps the
-     // previous steering, and tilt 0.4 gives steering 1.0.
-     dirX = float.Parse(accInput.Substring(1,accInput.IndexOf(',')-1));
+     // Tilt beyond ±0.5 keeps the previous steering, and tilt 0.4 gives steering 1.0.
+     dirX = Input.acceleration.x;
      if(dirX<=0.5f && dirX>=-0.5f)
      {
        steeringInput = dirX*2.5f;
@@ -216,7 +213,7 @@ if (rearWheelDrive)
 
 public void AddForceOnMotor( float force )
 {
-	motorSpeed += force / motorTorque;
+	motorSpeed += force / Mathf.Max(motorTorque, 1);
 }
 
 void OnTriggerEnter(Collider collider)

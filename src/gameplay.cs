@@ -88,6 +88,7 @@ public class gameplay : MonoBehaviour {
 		
 		if (Input.GetKeyUp(KeyCode.Escape)) 
 		{
+			stopWatch.Stop();
 			isPaused=true;
 			Time.timeScale=0;
 			allBtns.SetActive(false);
@@ -99,7 +100,7 @@ public class gameplay : MonoBehaviour {
 		
 		if(isAccelerate)
 		{
-			if(!stopWatch.IsRunning)
+			if(!stopWatch.IsRunning && !isPaused)
 				stopWatch.Start();
 			if(auCar.volume<=1)
 			{
@@ -419,10 +420,6 @@ public class gameplay : MonoBehaviour {
 		{
 			CommonFunctions.changeGameDictionary("level"+(levelselection.selectedLevel+1)+"locked","no");
 		}
-		else
-		{
-			levelselection.selectedLevel=0;
-		}
 		popupLevelCleared.SetActive(true);
 		GameObject.Find("popuplevelcleared/lblScore").GetComponent<TextMesh>().text="Level Score\n"+levelScore;
 		GameObject.Find("popuplevelcleared/lblTotalScore").GetComponent<TextMesh>().text="Total Score\n"+PlayerPrefs.GetInt("totalscore");
@@ -438,6 +435,10 @@ public class gameplay : MonoBehaviour {
 	{
 		isPaused=false;
 		Time.timeScale=1;
+		if(PlayerPrefs.GetInt("GameSound")==1)
+		{
+			AudioListener.volume=1;
+		}
 			switch(PlayerPrefs.GetInt("GameControl"))
 			{
 				case 3:		

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,16 @@ public class GameplayTests : Play
 		Assert.True(Truck.position.x > 0.5f, Truck.position.ToString());
 		Vector3 camera = Camera.main.transform.position;
 		Assert.True(camera.z < Truck.position.z - 4 && camera.y > Truck.position.y + 2, camera + " " + Truck.position);
+	}
+
+	[Fact]
+	public void The_camera_stays_behind_a_truck_that_stands_still()
+	{
+		StartLevel();
+		Truck.rotation = Quaternion.Euler(0, 90, 0);
+		Do("frames 100");
+		Vector3 camera = Camera.main.transform.position;
+		Assert.True(camera.x < Truck.position.x - 8, camera + " " + Truck.position);
 	}
 
 	[Fact]
@@ -62,6 +73,19 @@ public class GameplayTests : Play
 	}
 
 	[Fact]
+	public void Clearing_the_last_level_replays_it_or_goes_on_to_the_first()
+	{
+		CommonFunctions.changeGameDictionary("level5locked", "no");
+		Do("click btnPlay", "click btnNext", "click 5", "click btnGO");
+		Find<gameplay>("scriptObject").showLevelCleared();
+		Do("click btnLCRestart");
+		Assert.Equal("Level6", Find<TextMesh>("dispLevel").text);
+		Find<gameplay>("scriptObject").showLevelCleared();
+		Do("click btnLCDone");
+		Assert.Equal("Level1", Find<TextMesh>("dispLevel").text);
+	}
+
+	[Fact]
 	public void Falling_off_the_road_fails_the_level_and_its_popup_resets_or_leaves()
 	{
 		StartLevel();
@@ -93,9 +117,11 @@ public class GameplayTests : Play
 		Assert.False(Shown("popupPause"));
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(Shown("btnLeft"));
-		Do("key Escape");
+		Do("down btnAccelerate", "key Escape");
 		Assert.True(Shown("btnPauseControls"));
+		System.Threading.Thread.Sleep(1100);
 		Do("click btnPauseControls", "click btnControls1");
+		Assert.Equal("00:00", Find<TextMesh>("dispTime").text);
 		Assert.False(Shown("popupControls"));
 		Assert.True(Shown("btnLeft"));
 		Assert.Equal(1, PlayerPrefs.GetInt("GameControl"));
@@ -154,6 +180,15 @@ public class GameplayTests : Play
 	}
 
 	[Fact]
+	public void A_driven_wheel_that_steps_before_its_car_leaves_the_motor_speed_finite()
+	{
+		StartLevel();
+		Car idle = Find<gameplay>("scriptObject").cars[1].GetComponent<Car>();
+		idle.AddForceOnMotor(0);
+		Assert.Equal(0, idle.motorSpeed);
+	}
+
+	[Fact]
 	public void Tilt_steers_within_half_a_g_and_keeps_the_last_steering_beyond()
 	{
 		StartLevel("3");
@@ -163,5 +198,16 @@ public class GameplayTests : Play
 		Assert.Equal(1, Car.steeringInput, 3);
 		Do("tilt -0.2 -0.1 -0.9", "frames 1");
 		Assert.Equal(-0.5f, Car.steeringInput, 3);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Do("tilt 0.26 -0.1 -0.9", "frames 1");
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(0.65f, Car.steeringInput, 3);
 	}
 }

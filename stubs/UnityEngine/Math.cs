@@ -31,6 +31,11 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+		// As in Unity, vectors closer than 1e-5 are equal; Equals stays exact.
+		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
+		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+		public override bool Equals(object other) { return other is Vector3 v && x == v.x && y == v.y && z == v.z; }
+		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
 
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
@@ -127,6 +132,7 @@ namespace UnityEngine
 		public const float Rad2Deg = 180 / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Clamp01(float f) { return Math.Clamp(f, 0f, 1f); }
 		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }

@@ -195,6 +195,7 @@ namespace UnityEngine
 			return scale == 0 ? 0 : value / scale;
 		}
 
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
