@@ -24,10 +24,8 @@ private AudioSource auButton;
 private int intUnlockValue;
 private Store objStore;
 
-  #region Assignment2
   public static bool isStoreReady;
   private string[] productIdentifiers = {"tyres.100","tyres.350","tyres.700","tyres.1000","tyres.1500"};
-  #endregion Assignment2
 
 void Awake()
 {
@@ -176,7 +174,6 @@ public void processButtonsUp(ObserverTouch source)
       // otherwise the unlock confirmation shows.
       if(intUnlockValue>PlayerPrefs.GetInt("totaltyres"))
       {
-        #region Assignment2
         if(CommonFunctions.CheckInternetConnection())
         {         
           objStore.popupStore.SetActive(true);
@@ -190,7 +187,6 @@ public void processButtonsUp(ObserverTouch source)
             objStore.popupStoreMessage.SetActive(true);
             iTween.ScaleTo(objStore.popupStoreMessage,iTween.Hash("y",1,"time",0.2f,"easetype",iTween.EaseType.linear,"ignoretimescale",true));       
         }
-        #endregion Assignment2
       }
       else
       {
