@@ -181,7 +181,7 @@ void Awake ()
 			}
 			else if(storeScene == "level")
 			{
-				Camera.main.GetComponent<Camera>().GetComponent<levelselection>().SetLevels();
+				Camera.main.GetComponent<levelselection>().SetLevels();
 			}
 			
 		}
@@ -205,7 +205,7 @@ void Awake ()
 			}
 			else if(storeScene == "level")
 			{
-				Camera.main.GetComponent<Camera>().GetComponent<levelselection>().SetLevels();
+				Camera.main.GetComponent<levelselection>().SetLevels();
 			}
 			
 		}
@@ -232,7 +232,7 @@ void Awake ()
 			else if(storeScene == "level")
 			{
 				CommonFunctions.changeGameDictionary("level" + levelselection.selectedLevel + "locked", "no");
-				Camera.main.GetComponent<Camera>().GetComponent<levelselection>().SetLevels();
+				Camera.main.GetComponent<levelselection>().SetLevels();
 			}
 		}
 		else if(goName == "btnStoreMessageDone")
@@ -285,7 +285,7 @@ void Awake ()
 					}
 					else if(storeScene == "level")
 					{
-						Camera.main.GetComponent<Camera>().GetComponent<levelselection>().SetLevels();
+						Camera.main.GetComponent<levelselection>().SetLevels();
 					}
 				}
 				

@@ -411,7 +411,7 @@ public class gameplay : MonoBehaviour {
 		PlayerPrefs.SetInt("totalscore",PlayerPrefs.GetInt("totalscore")+levelScore);
         if (Application.platform==RuntimePlatform.Android)
         {
-            CommonFunctions.ReportLeaderboardWithGlobalID((int)PlayerPrefs.GetInt("totalscore"));
+            CommonFunctions.ReportLeaderboardWithGlobalID(PlayerPrefs.GetInt("totalscore"));
         }
 		
 		allBtns.SetActive(false);

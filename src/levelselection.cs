@@ -66,7 +66,7 @@ public class levelselection: MonoBehaviour
 		trBtnNext = GameObject.Find("btnNext").transform;
 		trBtnPrev = GameObject.Find("btnPrev").transform;
 		
-		camGUI = Camera.main.GetComponent<Camera>();
+		camGUI = Camera.main;
 		if(camGUI.aspect >= 1.5f && camGUI.aspect < 1.7f)
 		{
 			trBtnBack.position = new Vector3(-12.8f, 8.4f, -2.0f);

@@ -51,7 +51,7 @@ public class menu: MonoBehaviour
 			PlayerPrefs.SetInt("GameSound", 1);
 		}
 		
-		blnSound = (PlayerPrefs.GetInt("GameSound") == 1 ? true : false);
+		blnSound = (PlayerPrefs.GetInt("GameSound") == 1);
 		if(blnSound)
 		{
 			objSound.GetComponent<Renderer>().material = soundOn;
