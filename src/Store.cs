@@ -134,7 +134,6 @@ void Awake ()
 
 	public void processButtonsDown (ObserverTouch source)
 	{
-		string goName 		= source.TouchCollider.name;
 	}
 
 	public void processButtonsUp (ObserverTouch source)

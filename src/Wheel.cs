@@ -60,7 +60,7 @@ public class Wheel : MonoBehaviour
             var suspensionForceDamp = transform.TransformDirection(localVel) * -suspensionDamp;
             var forwardVelocity = transform.InverseTransformDirection(susVelocity).z - speed;
             var desiredFriction = Mathf.Lerp(forwardFriction, forwardSlipFriction, forwardSlip * forwardSlip);
-            desiredFriction = Mathf.Lerp(desiredFriction, desiredFriction * compressionValue * 1, compressionFrictionFactor);
+            desiredFriction = Mathf.Lerp(desiredFriction, desiredFriction * compressionValue, compressionFrictionFactor);
             if (frictionSmoothing > 0)
             {
                 usedForwardFriction = Mathf.Lerp(usedForwardFriction, desiredFriction, Time.fixedDeltaTime / frictionSmoothing);
@@ -73,7 +73,7 @@ public class Wheel : MonoBehaviour
             forwardSlip = Mathf.Lerp(tractionForce.magnitude / forwardSlipForce, forwardVelocity / forwardSlipVelocity, forwardStiffnessFactor);
             var sidewaysVelocity = transform.InverseTransformDirection(susVelocity).x;
             desiredFriction = Mathf.Lerp(sidewaysFriction, sidewaysSlipFriction, sideSlip * sideSlip);
-            desiredFriction = Mathf.Lerp(desiredFriction, desiredFriction * compressionValue * 1, compressionFrictionFactor);
+            desiredFriction = Mathf.Lerp(desiredFriction, desiredFriction * compressionValue, compressionFrictionFactor);
             if (frictionSmoothing > 0)
             {
                 usedSideFriction = Mathf.Lerp(usedSideFriction, desiredFriction, Time.fixedDeltaTime / frictionSmoothing);

@@ -162,23 +162,19 @@ else
 
 if (frontWheelSteering)
   {
-    Transform wheelTransform;
-	Quaternion wheelRotation;
 	// Here s = steeringInput * steeringAngle / 90 and the wheel faces (s, 0, 1 - |s|). For
 	// example, s = 0.5 gives 45 degrees.
-	wheelRotation = Quaternion.LookRotation(new Vector3((steeringInput * (steeringAngle / 90f)), 0, 1 + (-1 * Mathf.Abs(steeringInput * (steeringAngle / 90f)))));
-	wheelTransform = wheelFL; wheelTransform.localRotation = wheelRotation;
-	wheelTransform = wheelFR; wheelTransform.localRotation = wheelRotation;
+	Quaternion wheelRotation = Quaternion.LookRotation(new Vector3((steeringInput * (steeringAngle / 90f)), 0, 1 - Mathf.Abs(steeringInput * (steeringAngle / 90f))));
+	wheelFL.localRotation = wheelRotation;
+	wheelFR.localRotation = wheelRotation;
   }
 
 if (rearWheelSteering)
   {
-  Transform wheelTransform;
-	Quaternion wheelRotation;
 	// The x component is negated so the rear wheels turn opposite to the front ones.
-	wheelRotation = Quaternion.LookRotation(new Vector3(-(steeringInput * (steeringAngle / 90f)), 0, 1 + (-1 * Mathf.Abs(steeringInput * (steeringAngle / 90f)))));
-	wheelTransform = wheelBL; wheelTransform.localRotation = wheelRotation;
-	wheelTransform = wheelBR; wheelTransform.localRotation = wheelRotation;
+	Quaternion wheelRotation = Quaternion.LookRotation(new Vector3(-(steeringInput * (steeringAngle / 90f)), 0, 1 - Mathf.Abs(steeringInput * (steeringAngle / 90f))));
+	wheelBL.localRotation = wheelRotation;
+	wheelBR.localRotation = wheelRotation;
   }
 
 if (frontWheelDrive || rearWheelDrive)

@@ -101,7 +101,6 @@ public class levelselection: MonoBehaviour
 	
 	public void processButtonsDown(ObserverTouch source)
 	{
-		string name =  source.TouchCollider.name;
 		if (isLoading) return;
 	}
 

@@ -83,7 +83,6 @@ public class menu: MonoBehaviour
 	
 	public void processButtonsDown(ObserverTouch source)
 	{
-		string name =  source.TouchCollider.name;
 	}
 
 	public void processButtonsUp(ObserverTouch source)
