@@ -54,10 +54,10 @@ public class Wheel : MonoBehaviour
             Vector3 susVelocity = parent.GetPointVelocity(hit.point);
             var compressionValue = hit.distance / (suspensionRange + wheelRadius);
             compressionValue = -compressionValue + 1;
-            Vector3 suspensionDampForce = -dwn * compressionValue * suspensionForce;
+            Vector3 suspensionSpringForce = -dwn * compressionValue * suspensionForce;
             var localVel = transform.InverseTransformDirection(susVelocity);
             localVel.z = localVel.x = 0f;
-            var suspensionForceDamp = transform.TransformDirection(localVel) * -suspensionDamp;
+            var suspensionDampForce = transform.TransformDirection(localVel) * -suspensionDamp;
             var forwardVelocity = transform.InverseTransformDirection(susVelocity).z - speed;
             var desiredFriction = Mathf.Lerp(forwardFriction, forwardSlipFriction, forwardSlip * forwardSlip);
             desiredFriction = Mathf.Lerp(desiredFriction, desiredFriction * compressionValue, compressionFrictionFactor);
@@ -87,7 +87,7 @@ public class Wheel : MonoBehaviour
             localVel = transform.InverseTransformDirection(susVelocity);
             localVel.y = localVel.z = 0;
             var sidewaysDampForce = transform.TransformDirection(localVel) * -sidewaysDamp;
-            parent.AddForceAtPosition(( suspensionDampForce + suspensionForceDamp + tractionForce + sidewaysForce + sidewaysDampForce), hit.point);
+            parent.AddForceAtPosition(( suspensionSpringForce + suspensionDampForce + tractionForce + sidewaysForce + sidewaysDampForce), hit.point);
             if (driven)
             {
                 car.AddForceOnMotor(forwardVelocity * usedForwardFriction * Time.fixedDeltaTime);
