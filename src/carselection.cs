@@ -37,10 +37,10 @@ void Awake()
 
   void Start () 
   {
-	foreach (ObserverCollider col in this.allColliders)
+	foreach (ObserverCollider col in allColliders)
     {
-     	col.TouchDown += new ObserverColliderTouchEventHandler(this.processButtonsDown);
-        col.TouchUp += new ObserverColliderTouchEventHandler(this.processButtonsUp);
+     	col.TouchDown += new ObserverColliderTouchEventHandler(processButtonsDown);
+        col.TouchUp += new ObserverColliderTouchEventHandler(processButtonsUp);
     }
 
     // On first run, car 0 is stored as the default.
@@ -97,7 +97,7 @@ void Update()
 
 public void processButtonsDown(ObserverTouch source)
 { 
-  string sourceTag = source.TouchCollider.name;
+  string sourceName = source.TouchCollider.name;
 
   // Once a scene load begins, all button input is ignored.
   if(isLoading)
@@ -105,7 +105,7 @@ public void processButtonsDown(ObserverTouch source)
     return;
   }
   
-  switch(sourceTag)
+  switch(sourceName)
   {
     default:
     break;
@@ -114,7 +114,7 @@ public void processButtonsDown(ObserverTouch source)
 
 public void processButtonsUp(ObserverTouch source)
 {  
-  string sourceTag = source.TouchCollider.name;
+  string sourceName = source.TouchCollider.name;
 
  if(isLoading)
   {
@@ -124,7 +124,7 @@ public void processButtonsUp(ObserverTouch source)
   // The click plays for every release, even for names with no case.
   auButton.Play();
 
-  switch(sourceTag)
+  switch(sourceName)
   {
     case "btnBack":
       isLoading = true;
