@@ -102,6 +102,6 @@ public class Wheel : MonoBehaviour
         {
             graphic.position = transform.position + dwn * suspensionRange;
         }
-        graphic.transform.Rotate((360 * (speed / wheelCircumference)) * Time.fixedDeltaTime, 0, 0);
+        graphic.Rotate((360 * (speed / wheelCircumference)) * Time.fixedDeltaTime, 0, 0);
     }
 }
