@@ -187,10 +187,6 @@ public class gameplay : MonoBehaviour {
 			auButton.Play();
 			stopWatch.Start();
 			isPaused=false;
-			if(PlayerPrefs.GetInt("GameSound")==1)
-			{
-				AudioListener.volume=1;
-			}
 			Time.timeScale=1;
 			allBtns.SetActive(true);			
 			setControls();

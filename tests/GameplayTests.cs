@@ -116,6 +116,7 @@ public class GameplayTests : Play
 		Do("click btnPauseBack");
 		Assert.False(Shown("popupPause"));
 		Assert.Equal(1, Time.timeScale);
+		Assert.Equal(1, AudioListener.volume);
 		Assert.False(Shown("btnLeft"));
 		Do("down btnAccelerate", "key Escape");
 		Assert.True(Shown("btnPauseControls"));
